@@ -59,11 +59,11 @@ public class DoubleGoldManager : ISingleton<DoubleGoldManager> {
 			string[] oneArr = opentimeArr[i].Split('-');
 			if (oneArr.Length == 2)
 			{
-				// Parsed with no date, so the window falls on today; for example "10:00-12:00"
-				// covers 10:00 to 12:00 of the current day. A window that crosses midnight never
+				// Only the time of day is parsed and put on now's date; for example "10:00-12:00"
+				// covers 10:00 to 12:00 of the server's day. A window that crosses midnight never
 				// matches, and a badly formed time throws.
-				DateTime start = DateTime.Parse(oneArr[0]);
-				DateTime end = DateTime.Parse(oneArr[1]);
+				DateTime start = now.Date + DateTime.Parse(oneArr[0]).TimeOfDay;
+				DateTime end = now.Date + DateTime.Parse(oneArr[1]).TimeOfDay;
 
 				if (now >= start && now <= end)
 				{

@@ -82,9 +82,8 @@ public class NamebrandPrintUI : MonoBehaviour {
             
             SelectTag.localPosition = NameBrandList[indxName].localPosition;
             SelectTag.localRotation = NameBrandList[indxName].localRotation;
-            // The curve is sampled at the frame time, not at progress, so the delay tracks the
-            // frame rate rather than easing toward the stop.
-            float mSleepTimer = mSleepTime * mSleepTimeCuve.Evaluate(Time.deltaTime);
+            // The curve is sampled at the walk's progress, so the delay eases toward the stop.
+            float mSleepTimer = mSleepTime * mSleepTimeCuve.Evaluate((float)mTempIndex / mAllSetp);
             if (mSleepTimer <= 0)
             {
                 // A non-positive delay is raised to a small floor so each step still waits.
