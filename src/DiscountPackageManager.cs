@@ -124,6 +124,7 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
 		{
 			Dictionary<string, string> eventArgs = new Dictionary<string, string>();
 			eventArgs.Add("Exception", ex.ToString());
+			Debug.LogError("failed to save discountpackage : " + ex.ToString());
 		}
 		System.GC.Collect();
 	}
