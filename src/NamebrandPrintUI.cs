@@ -41,7 +41,7 @@ public class NamebrandPrintUI : MonoBehaviour {
     {
         UIEventListener.Get(mCloseBtn).onClick += OnCloseBtn;
         int _prizeId = 6014;
-        prizeConfigData = PrizeDataMgrMgr.Instance.GetPrizeDataById(_prizeId);
+        prizeConfigData = PrizeDataMgr.Instance.GetPrizeDataById(_prizeId);
 
         allCount = NameBrandList.Length;
 

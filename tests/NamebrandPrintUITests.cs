@@ -14,7 +14,7 @@ public class NamebrandPrintUITests : GameTest
 
 	private int Draw(int tagId, int count)
 	{
-		PrizeDataMgrMgr.Instance.GetPrizeDataById(6014).nPrizeItem = new ArrayList { new PrizeItem { nGoodsID = tagId, nGoodsNum = count, nProbabilityMin = 1, nProbabilityMax = 10000 } };
+		PrizeDataMgr.Instance.GetPrizeDataById(6014).nPrizeItem = new ArrayList { new PrizeItem { nGoodsID = tagId, nGoodsNum = count, nProbabilityMin = 1, nProbabilityMax = 10000 } };
 		mScene.Screen.Open();
 		return EngineLoop.RunUntilIdle();
 	}

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 /// <summary>
 /// The prize table: each prize's goods with their draw ranges out of 1 to 10000.
 /// </summary>
-public class PrizeDataMgrMgr : ISingleton<PrizeDataMgrMgr> {
+public class PrizeDataMgr : ISingleton<PrizeDataMgr> {
 
 	private Dictionary<int, PrizeConfigData> mPrizes = new Dictionary<int, PrizeConfigData>();
 
