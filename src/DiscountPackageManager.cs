@@ -19,7 +19,7 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
 	/// Fallback config in the same shape as the server response, used only when the saved file is
 	/// missing, fails SaveLoad.Load or yields no entries.
 	/// </summary>
-	private string defalutConfig = "{\"data\":[{\"id\":1,\"prize_id\":6005,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":2,\"prize_id\":6003,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":3,\"prize_id\":6004,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":4,\"prize_id\":6010,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":5,\"prize_id\":6011,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":6,\"prize_id\":6012,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":7,\"prize_id\":6013,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":8,\"prize_id\":10001,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":9,\"prize_id\":10002,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":10,\"prize_id\":6009,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":0,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540}],\"ret\":0,\"error_code\":0,\"msg\":\"ok\",\"server_time\":1437495632}";
+	private string defaultConfig = "{\"data\":[{\"id\":1,\"prize_id\":6005,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":2,\"prize_id\":6003,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":3,\"prize_id\":6004,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":4,\"prize_id\":6010,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":5,\"prize_id\":6011,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":6,\"prize_id\":6012,\"turn_time\":5,\"texiao_show\":0,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":7,\"prize_id\":6013,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":8,\"prize_id\":10001,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":9,\"prize_id\":10002,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":1,\"discount_switch\":0,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540},{\"id\":10,\"prize_id\":6009,\"turn_time\":5,\"texiao_show\":1,\"turn_switch\":0,\"discount_switch\":1,\"turn_start_time\":1427817600,\"turn_end_time\":1483113540,\"discount_start_time\":1427817600,\"discount_end_time\":1483113540}],\"ret\":0,\"error_code\":0,\"msg\":\"ok\",\"server_time\":1437495632}";
 
 	void Awake()
 	{
@@ -31,7 +31,7 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
 		{
 			//如果无存档或者本地存档解析失败，使用初始配置
 			JSONReader	json = new JSONReader();
-			Hashtable t = (Hashtable)MiniJSON2.jsonDecode(defalutConfig);
+			Hashtable t = (Hashtable)MiniJSON2.jsonDecode(defaultConfig);
 			ArrayList ary = json.GetArrayFromRawArrayWithType((ArrayList)t["data"], typeof(DiscountPackageItemDataStruct));
 			
 			if (ary != null && ary.Count > 0)
@@ -270,10 +270,10 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
         // The character's product id maps to an item whose nPropFuctionValue is the award id
         // checked for a discount.
         string strSDKKey = ShopConfig.GetProductIdByCharacterId(characterId);
-        ItemData mData = null;
-        if (LoadConfigMgr.Instance.mDicItemDataSDKKey.TryGetValue(strSDKKey, out mData))
+        ItemData itemData = null;
+        if (LoadConfigMgr.Instance.mDicItemDataSDKKey.TryGetValue(strSDKKey, out itemData))
         {
-            return IsAwardDiscount(mData.nPropFuctionValue);
+            return IsAwardDiscount(itemData.nPropFuctionValue);
         }
 
         return false;
@@ -283,10 +283,10 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
     public float GetOriginalCharacterUnlockPrice(int characterId)
     {
         string strSDKKey = ShopConfig.GetProductIdByCharacterId(characterId);
-        ItemData mData = null;
-        if (LoadConfigMgr.Instance.mDicItemDataSDKKey.TryGetValue(strSDKKey, out mData))
+        ItemData itemData = null;
+        if (LoadConfigMgr.Instance.mDicItemDataSDKKey.TryGetValue(strSDKKey, out itemData))
         {
-            return mData.nPrice;
+            return itemData.nPrice;
         }
         // 0 means no item is configured for this character, not that it is free.
         return 0f;
@@ -311,10 +311,10 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
 	public float GetCharacterOffUnLockPrice(int characterId)
 	{
         string strSDKKey = ShopConfig.GetProductIdByCharacterIdOff(characterId);
-        ItemData mData = null;
-        if (LoadConfigMgr.Instance.mDicItemDataSDKKey.TryGetValue(strSDKKey, out mData))
+        ItemData itemData = null;
+        if (LoadConfigMgr.Instance.mDicItemDataSDKKey.TryGetValue(strSDKKey, out itemData))
         {
-            return mData.nPrice;
+            return itemData.nPrice;
         }
         
         return 0f;

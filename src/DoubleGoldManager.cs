@@ -8,7 +8,7 @@ using System;
 /// </summary>
 public class DoubleGoldManager : ISingleton<DoubleGoldManager> {
 
-	private bool isDownloading;
+	private bool isDownloaded;
 	private string[] opentimeArr;
     
     private float openRate_ = 2;
@@ -40,7 +40,7 @@ public class DoubleGoldManager : ISingleton<DoubleGoldManager> {
 	{
         
 
-		if (!isDownloading)
+		if (!isDownloaded)
 		{
 			return false;
 		}
@@ -125,7 +125,7 @@ public class DoubleGoldManager : ISingleton<DoubleGoldManager> {
 					// Windows are separated by ';', and each window is "start-end".
 					opentimeArr = oneTime.Split(';');
 								
-					isDownloading = true;
+					isDownloaded = true;
 				}
 			}
 		}

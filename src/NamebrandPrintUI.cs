@@ -24,7 +24,7 @@ public class NamebrandPrintUI : MonoBehaviour {
     //当前步数
     private int mTempIndex;
     //一共跑多少
-    private int mAllSetp;
+    private int mAllStep;
     //获奖的ID
     private int mWinItemID;
     //获奖的物品个数
@@ -65,7 +65,7 @@ public class NamebrandPrintUI : MonoBehaviour {
         // Two to four full laps plus the winning index, so the walk ends on the winning slot. For
         // example, with 8 slots, 3 laps and index 5, that is 29 steps, and 29 % 8 is 5. If no slot
         // matched, the index is -1 and the stop is one slot short of a lap.
-        mAllSetp = Random.Range(2, 5)* allCount + mWinIndex;
+        mAllStep = Random.Range(2, 5)* allCount + mWinIndex;
         StartCoroutine(moveTag());
     }
 
@@ -73,7 +73,7 @@ public class NamebrandPrintUI : MonoBehaviour {
     {
         mTempIndex = 0;        
         int indxName = 0;
-        while (mTempIndex < mAllSetp)
+        while (mTempIndex < mAllStep)
         {
             mTempIndex++;
             // The first step lands on slot 1, and slot 0 is reached only after wrapping. The
@@ -83,19 +83,19 @@ public class NamebrandPrintUI : MonoBehaviour {
             SelectTag.localPosition = NameBrandList[indxName].localPosition;
             SelectTag.localRotation = NameBrandList[indxName].localRotation;
             // The curve is sampled at the walk's progress, so the delay eases toward the stop.
-            float mSleepTimer = mSleepTime * mSleepTimeCuve.Evaluate((float)mTempIndex / mAllSetp);
-            if (mSleepTimer <= 0)
+            float sleepTimer = mSleepTime * mSleepTimeCuve.Evaluate((float)mTempIndex / mAllStep);
+            if (sleepTimer <= 0)
             {
                 // A non-positive delay is raised to a small floor so each step still waits.
-                mSleepTimer = 0.01f;
+                sleepTimer = 0.01f;
             }
-            yield return new WaitForSeconds(mSleepTimer);
+            yield return new WaitForSeconds(sleepTimer);
         }
         SelectTag.gameObject.SetActive(false);
         yield return new WaitForSeconds(0.3f);
         SelectTag.gameObject.SetActive(true);
         yield return new WaitForSeconds(0.5F);
-        PrintOVerUpData();
+        PrintReward();
     }
 
     bool calculateRandomItemId()
@@ -136,19 +136,19 @@ public class NamebrandPrintUI : MonoBehaviour {
     }
 
     //打印奖励
-    void PrintOVerUpData() 
+    void PrintReward() 
     {
         //判断是否存在，存在就奖励
         // 不存在就奖励碎片
         mRewardTip.SetActive(true);
 
         
-        CharacterNameTagConfigData tatItem = null;
-        // If the ID is missing, tatItem stays null and the next line throws.
-        LoadConfigMgr.Instance.mCharacterNameTagConfigData.TryGetValue(mWinItemID, out  tatItem);
-        RewardNameTag.spriteName = tatItem.strIcon;
+        CharacterNameTagConfigData tagItem = null;
+        // If the ID is missing, tagItem stays null and the next line throws.
+        LoadConfigMgr.Instance.mCharacterNameTagConfigData.TryGetValue(mWinItemID, out  tagItem);
+        RewardNameTag.spriteName = tagItem.strIcon;
         RewardNameTagCount.text = "X" + mWinItemCount;
-        int cid = tatItem.nCharacterId;
+        int cid = tagItem.nCharacterId;
         
         
         CharacterStats p = GameProfile.SharedInstance.GetActiveCharacterForID(cid);
@@ -181,7 +181,7 @@ public class NamebrandPrintUI : MonoBehaviour {
             return;
         }
         mWinItemID = -1;
-        mAllSetp = 0;
+        mAllStep = 0;
         this.gameObject.SetActive(false);
     }
 
