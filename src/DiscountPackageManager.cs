@@ -122,8 +122,6 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
 		}
 		catch(System.Exception ex)
 		{
-			Dictionary<string, string> eventArgs = new Dictionary<string, string>();
-			eventArgs.Add("Exception", ex.ToString());
 			Debug.LogError("failed to save discountpackage : " + ex.ToString());
 		}
 		System.GC.Collect();
@@ -254,7 +252,7 @@ public class DiscountPackageManager : ISingleton<DiscountPackageManager> {
 		{
 			if(ds.isDiscount)
 			{
-				foreach(System.Collections.Generic.KeyValuePair<int,SuperGiftConfigData> item in LoadConfigMgr.Instance.mDicSuperGiftData)
+				foreach(KeyValuePair<int,SuperGiftConfigData> item in LoadConfigMgr.Instance.mDicSuperGiftData)
 				{
 					if(item.Value.nAwardID == awardId)
 						return item.Value.nDiscountValue < 10;
@@ -439,19 +437,17 @@ class DiscountPackageItemDataStruct : IBaseDataObject
 	
 	private void Reset()
 	{
-		int tmp = 0;
-		turn_switch = tmp;
-		discount_switch = tmp;
-		texiao_show = tmp;
-		turn_time = tmp;
-		prize_id = tmp;
-		id = tmp;
+		turn_switch = 0;
+		discount_switch = 0;
+		texiao_show = 0;
+		turn_time = 0;
+		prize_id = 0;
+		id = 0;
 
-		uint temp = 0;
-		discount_end_time = temp;
-		discount_start_time = temp;
-		turn_end_time = temp;
-		turn_start_time = temp;
+		discount_end_time = 0;
+		discount_start_time = 0;
+		turn_end_time = 0;
+		turn_start_time = 0;
 	}
 
 	//是否开启转盘动画
@@ -462,8 +458,8 @@ class DiscountPackageItemDataStruct : IBaseDataObject
 			// With the default config every window runs from 1427817600 to 1483113540, so once
 			// server time passes the end, both flags are false even when the switch is on.
 			return turn_switch != 0 && 
-				ISingleton<ServerTime>.Instance.currentTimeStamp >= turn_start_time &&
-				ISingleton<ServerTime>.Instance.currentTimeStamp <= turn_end_time;
+				ServerTime.Instance.currentTimeStamp >= turn_start_time &&
+				ServerTime.Instance.currentTimeStamp <= turn_end_time;
 		}
 	}
 
@@ -473,8 +469,8 @@ class DiscountPackageItemDataStruct : IBaseDataObject
 		get
 		{
 			return discount_switch != 0 && 
-				ISingleton<ServerTime>.Instance.currentTimeStamp >= discount_start_time &&
-				ISingleton<ServerTime>.Instance.currentTimeStamp <= discount_end_time;
+				ServerTime.Instance.currentTimeStamp >= discount_start_time &&
+				ServerTime.Instance.currentTimeStamp <= discount_end_time;
 		}
 	}
 }

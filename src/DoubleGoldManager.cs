@@ -20,9 +20,9 @@ public class DoubleGoldManager : ISingleton<DoubleGoldManager> {
         set{
             if (openRate_ != value) {
                 openRate_ = value;
-            } //EndIf
-        }//EndFunc
-    }//EndProp
+            }
+        }
+    }
     
 
 	void Start()
@@ -51,7 +51,7 @@ public class DoubleGoldManager : ISingleton<DoubleGoldManager> {
 		}
 
 		DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-		DateTime now = dt.AddSeconds(ISingleton<ServerTime>.Instance.currentTimeStamp);
+		DateTime now = dt.AddSeconds(ServerTime.Instance.currentTimeStamp);
 		// Shifts UTC to UTC+8 so that it can be compared with the server's wall-clock times.
 		now = now.AddHours(8);
 		for (int i = 0; i < opentimeArr.Length; ++i)

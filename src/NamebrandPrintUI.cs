@@ -59,7 +59,7 @@ public class NamebrandPrintUI : MonoBehaviour {
     IEnumerator StartRun() 
     {
         yield return new WaitForSeconds(0.1f);
-        bool isTrue = calculateRandomItemId();
+        calculateRandomItemId();
 
         mTempIndex = 0;
         // Two to four full laps plus the winning index, so the walk ends on the winning slot. For
